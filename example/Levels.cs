@@ -103,7 +103,7 @@ public static class Levels {
 	// flies on that circle in front of it, facing along it.
 	static void Run() {
 		Transform camera = MakeCamera(-7, -7, -20);
-		GameObject buttons = Make("Buttons", 0, 0, 3, camera);
+		GameObject buttons = Make("Buttons", 1, 0, 3, camera);
 		string[] names = { "ResumeButton", "RestartButton", "MainMenuButton", "QuitButton" };
 		for (int i = 0; i < names.Length; i++)
 			Button(names[i], 0, 0.75f - 0.5f * i, 0, buttons.transform);
