@@ -10,9 +10,9 @@ using System.Reflection;
 
 namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum KeyCode { None, Escape, Menu }
+	public enum KeyCode { Escape, Menu }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
 
 	// The host's side: it registers a builder per level index and runs the frames.
 	public static class Engine {
@@ -126,17 +126,17 @@ namespace UnityEngine {
 						now.Add(Tuple.Create(a, b));
 				}
 			foreach (var pair in now.Except(touching)) {
-				Call(pair.Item1, pair.Item2, "OnTriggerEnter");
-				Call(pair.Item2, pair.Item1, "OnTriggerEnter");
+				Trigger(pair.Item1, pair.Item2, "OnTriggerEnter");
+				Trigger(pair.Item2, pair.Item1, "OnTriggerEnter");
 			}
 			foreach (var pair in touching.Except(now).Where(p => p.Item1.gameObject.inScene && p.Item2.gameObject.inScene)) {
-				Call(pair.Item1, pair.Item2, "OnTriggerExit");
-				Call(pair.Item2, pair.Item1, "OnTriggerExit");
+				Trigger(pair.Item1, pair.Item2, "OnTriggerExit");
+				Trigger(pair.Item2, pair.Item1, "OnTriggerExit");
 			}
 			touching = now;
 		}
 
-		static void Call(Collider to, Collider other, string message) {
+		static void Trigger(Collider to, Collider other, string message) {
 			if (to.gameObject.inScene) to.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
 		}
 
@@ -223,7 +223,7 @@ namespace UnityEngine {
 	}
 
 	public static class SleepTimeout {
-		public const int NeverSleep = -1, SystemSetting = -2;
+		public const int SystemSetting = -2;
 	}
 
 	public static class RenderSettings {
@@ -267,9 +267,9 @@ namespace UnityEngine {
 		// The Rigidbody on the hit object or a parent.
 		public Rigidbody rigidbody {
 			get {
-				for (Transform t = collider.transform; t != null; t = t.parent)
-					if (t.GetComponent<Rigidbody>() != null) return t.GetComponent<Rigidbody>();
-				return null;
+				Transform t = collider.transform;
+				while (t != null && t.GetComponent<Rigidbody>() == null) t = t.parent;
+				return t == null ? null : t.GetComponent<Rigidbody>();
 			}
 		}
 	}

@@ -29,6 +29,7 @@ namespace UnityEngine {
 		public static void Destroy(Object obj) { Engine.destroyed.Add(obj); }
 		public static void DestroyObject(Object obj) { Destroy(obj); }
 
+		// The game asks only for GameObjects: the array is a GameObject[].
 		public static Object[] FindObjectsOfType(Type type) { return Engine.scene.ToArray(); }
 	}
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class iTween : MonoBehaviour {
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none }
 
 	static List<iTween> running = new List<iTween>();
 	Hashtable args;

@@ -6,12 +6,14 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays through example/: its levels, its typed commands and the stand-in's frames.
-public class GameTests {
+public class GameTests : System.IDisposable {
 	public GameTests() {
 		PlayerPrefs.path = Path.GetTempFileName();
 		RotateNSelect.selectedVehicle = 0;
 		Random.seed = 7;
 	}
+
+	public void Dispose() { File.Delete(PlayerPrefs.path); }
 
 	static void Do(params string[] commands) {
 		foreach (string command in commands) Program.Do(command);
