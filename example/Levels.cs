@@ -29,11 +29,10 @@ public static class Levels {
 		return g;
 	}
 
-	static SphereCollider Trigger(GameObject g, float radius) {
+	static void Trigger(GameObject g, float radius) {
 		SphereCollider c = g.AddComponent<SphereCollider>();
 		c.radius = radius;
 		c.isTrigger = true;
-		return c;
 	}
 
 	static T Gui<T>(string name) where T : Behaviour, new() { return new GameObject(name).AddComponent<T>(); }

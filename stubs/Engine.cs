@@ -30,8 +30,10 @@ namespace UnityEngine {
 		}
 
 		// Takes the object and its children out of the scene: a prefab gets no Awake, Update or messages.
-		public static void Prefab(GameObject prefab) {
-			foreach (Transform t in prefab.transform.Tree()) {
+		public static void Prefab(GameObject prefab) { TakeOut(prefab.transform); }
+
+		static void TakeOut(Transform root) {
+			foreach (Transform t in root.Tree()) {
 				scene.Remove(t.gameObject);
 				t.gameObject.inScene = false;
 			}
@@ -71,7 +73,7 @@ namespace UnityEngine {
 			touching.Clear();
 			Application.loadedLevel = level;
 			levels[level]();
-			foreach (GameObject g in scene.ToArray()) Awake(g);
+			foreach (GameObject g in scene.Where(g => g.transform.parent == null).ToArray()) Awake(g);
 		}
 
 		internal static void Awake(GameObject root) {
@@ -149,10 +151,7 @@ namespace UnityEngine {
 			}
 			Transform root = component != null ? (Transform)component : ((GameObject)obj).transform;
 			if (root.parent != null) root.parent.children.Remove(root);
-			foreach (Transform t in root.Tree()) {
-				scene.Remove(t.gameObject);
-				t.gameObject.inScene = false;
-			}
+			TakeOut(root);
 		}
 	}
 
