@@ -148,8 +148,8 @@ public class PlayerMove : MonoBehaviour
     
     int GetScore()
     {
-	// score grows by slidingSpeed each frame, e.g. at speed 4 and 60 fps that is 240 per second,
-	// or 2.4 points.
+	// score grows by slidingSpeed 60 times a second whatever the frame rate, e.g. at speed 4 that
+	// is 240 per second, or 2.4 points.
 	return (int)(score/100);
     }
 
@@ -233,7 +233,7 @@ public class PlayerMove : MonoBehaviour
         if (paused) return;
 	// The base speed rises by 2 per minute, and so does the spawn rate.
 	GameValues.slidingSpeed += Time.deltaTime / 30.0f;
-	score += GameValues.slidingSpeed;
+	score += GameValues.slidingSpeed * Time.deltaTime * 60.0f;
 	scoreText.text = GetScore().ToString();
 
 	// smoothly move-rotate ship
