@@ -19,6 +19,7 @@ public class PlayerMove : MonoBehaviour
     private float camYVelocity;
     private float shieldYVelocity;
     private bool paused;
+    private int touches; // fingers whose boost is on
 
     /// <summary>
     /// These defaults match the released-touch targets in OnTouchEnded and GameOver.
@@ -42,6 +43,9 @@ public class PlayerMove : MonoBehaviour
 	
     void OnResumeGame() {
         paused = false;
+        // Touches are not read during a pause, so a boost whose finger was lifted then ends here.
+        int down = Application.isEditor ? (Input.GetMouseButton(0) ? 1 : 0) : Input.touchCount;
+        while (touches > down) OnTouchEnded(0);
     }
     
     /// <summary>
@@ -312,6 +316,7 @@ public class PlayerMove : MonoBehaviour
 	}
 	// Each finger adds 4 and its end subtracts 4. Began and Ended must pair to return to the base
 	// speed.
+	touches++;
 	GameValues.slidingSpeed += 4.0f;
         camDestAngle = -40f;
         camDestPos = -8f;
@@ -320,6 +325,9 @@ public class PlayerMove : MonoBehaviour
 
     void OnTouchEnded(int fingerId)
     {
+	// A finger that began during a pause added no boost, so its end takes none away.
+	if (touches == 0) return;
+	touches--;
 	// With no arguments, iTween.Stop halts every tween in the scene.
 	iTween.Stop();
 	if (GameValues.soundEnabled && soundLowSpeed != null)

@@ -197,6 +197,7 @@ namespace UnityEngine {
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && buttonDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && buttonUp; }
+		public static bool GetMouseButton(int button) { return button == 0 && finger.HasValue && finger.Value.phase != TouchPhase.Ended; }
 		public static int touchCount { get { return finger.HasValue ? 1 : 0; } }
 		public static Touch GetTouch(int index) { return finger.Value; }
 		public static float GetAxis(string axisName) { return axisName == "Horizontal" ? horizontal : 0; }

@@ -223,6 +223,14 @@ public class GameTests : System.IDisposable {
 			Assert.Empty(PauseButtonsShown());
 			Assert.NotEqual(score, Text("GUITextScore"));
 		}
+		// A press on Resume held past the resume added no boost, so its release takes none away.
+		Do("key Escape");
+		float speed = GameValues.slidingSpeed;
+		Input.Press(Camera.main.WorldToScreenPoint(Find("ResumeButton").transform.position));
+		Engine.Run(1);
+		Input.Release();
+		Engine.Frame();
+		Assert.True(GameValues.slidingSpeed > speed);
 		Do("key Escape", "tap RestartButton");
 		Assert.Equal(new[] { "1", "0" }, new[] { Application.loadedLevel.ToString(), Text("GUITextScore") });
 		Do("key Escape", "tap MainMenuButton");
