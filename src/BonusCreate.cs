@@ -15,7 +15,7 @@ public class BonusCreate : MonoBehaviour
 	paused = false;
     }
 
-    IEnumerator CreateEnemy() {
+    IEnumerator CreateBonus() {
         while (true) {
             // The interval shrinks as the speed grows, e.g. 3/4 = 0.75 s at the start speed of 4.
             // The wait still elapses while paused; only the spawn is skipped.
@@ -42,6 +42,6 @@ public class BonusCreate : MonoBehaviour
     }	
 	
     void Awake() {
-        StartCoroutine(CreateEnemy());
+        StartCoroutine(CreateBonus());
     }
 }
