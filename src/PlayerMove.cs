@@ -14,7 +14,7 @@ public class PlayerMove : MonoBehaviour
     public bool blinking;
     public GUITexture[] lives;
 	
-    private float shipXVelocity;
+    private float shipYVelocity;
     private float camXAngleVelocity;
     private float camYVelocity;
     private float shieldYVelocity;
@@ -241,10 +241,10 @@ public class PlayerMove : MonoBehaviour
 	scoreText.text = GetScore().ToString();
 
 	// smoothly move-rotate ship
-	float newXAngle = Mathf.SmoothDampAngle(thisTransform.eulerAngles.y, 90, ref shipXVelocity, 0.3f);
+	float newYAngle = Mathf.SmoothDampAngle(thisTransform.eulerAngles.y, 90, ref shipYVelocity, 0.3f);
 	// The ship's yaw is eased back toward 90° over about 0.3 s, while tilt or keys push it away
 	// below.
-	thisTransform.eulerAngles = new Vector3(thisTransform.eulerAngles.x, newXAngle, thisTransform.eulerAngles.z);
+	thisTransform.eulerAngles = new Vector3(thisTransform.eulerAngles.x, newYAngle, thisTransform.eulerAngles.z);
 	
 	// smoothly rotate camera and shield
         float newCameraXAngle = Mathf.SmoothDampAngle(Camera.main.transform.eulerAngles.x, camDestAngle, ref camXAngleVelocity, 0.5f);
