@@ -9,7 +9,7 @@ public class Initialize : MonoBehaviour
     void Start()
     {
 	// never dim the screen
-	Screen.sleepTimeout = -1;		
+	Screen.sleepTimeout = SleepTimeout.NeverSleep;		
 	
 	// hide buttons
 	for (int i = buttons.transform.GetChildCount()-1; i>=0; i--)
