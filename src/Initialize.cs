@@ -3,7 +3,7 @@ using UnityEngine;
 public class Initialize : MonoBehaviour
 {	
     public Transform playerCube;
-    public GameObject[] spaceShipPrefabs; // shipPrefabs[RotateNSelect.selectedVehicle]
+    public GameObject[] spaceShipPrefabs; // spaceShipPrefabs[RotateNSelect.selectedVehicle]
     public GameObject buttons;
 
     void Start()
