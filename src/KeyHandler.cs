@@ -108,7 +108,7 @@ public class KeyHandler : MonoBehaviour
 		audio.PlayOneShot(buttonClickSound);
 	    // The button name is carried through the tween so the action runs only after the 0.3 s
 	    // shake finishes.
-	    string s = go.name; //passing the gameObject name to avoid interrors
+	    string objName = go.name; //passing the gameObject name to avoid interrors
 		// start the shake effect with 0.3 secs duration
     	    iTween.ShakePosition(hit.rigidbody.gameObject, 
 				     iTween.Hash("x", 0.1f, 
@@ -118,7 +118,7 @@ public class KeyHandler : MonoBehaviour
 						 "loopType", iTween.LoopType.none,
 						 "onComplete", "OnTweenEnded",
 						 "onCompleteTarget", gameObject,
-						 "onCompleteParams", s
+						 "onCompleteParams", objName
 						 )
 				     );
 	}
