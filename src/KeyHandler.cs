@@ -73,10 +73,10 @@ public class KeyHandler : MonoBehaviour
 	}
 	else
 	{
-		// i holds the touch count taken once before the loop.
-		for (int i = Input.touchCount, j = 0; j < i; ++j) 
+		// The touch count is taken once before the loop.
+		for (int count = Input.touchCount, i = 0; i < count; ++i) 
 		{
-			Touch touch = Input.GetTouch(j);
+			Touch touch = Input.GetTouch(i);
 			if (touch.phase == TouchPhase.Began) 
 			{
 				OnTouchBegan(touch.fingerId, touch.position);

@@ -288,9 +288,9 @@ public class PlayerMove : MonoBehaviour
 	}
 	else
 	{
-		for (int i = Input.touchCount, j = 0; j < i; ++j) 
+		for (int count = Input.touchCount, i = 0; i < count; ++i) 
 		{
-			Touch touch = Input.GetTouch(j);
+			Touch touch = Input.GetTouch(i);
 			if (touch.phase == TouchPhase.Began) 
 			{
 				OnTouchBegan(touch.fingerId, touch.position);
