@@ -42,15 +42,15 @@ public class EnemyCreate : MonoBehaviour {
             Quaternion rotation = Quaternion.AngleAxis(Mathf.Atan2(-position.z, position.x) * Mathf.Rad2Deg, Vector3.up);
     
             // With probability probSecondObstacle the alternate model is spawned instead.
-            GameObject enemy =  Instantiate((probSecondObstacle > (Random.Range (0f,1f))) ? enemyPrefab2.gameObject:
+            GameObject enemy =  Instantiate((probSecondObstacle > Random.Range (0f,1f)) ? enemyPrefab2.gameObject:
 					    enemyPrefab.gameObject, position, rotation) as GameObject;
             enemy.transform.Rotate(180, 270, 90, Space.Self);
 	    
-	    if (probTwoObstacles > (Random.Range (0f,1f))) {
+	    if (probTwoObstacles > Random.Range (0f,1f)) {
 		    // Negating x and z mirrors the point through the world origin, so the extra obstacle
 		    // always uses enemyPrefab and sits on the opposite side.
 		    position.z *= -1; position.x *= -1;
-		    GameObject enemy2 =  Instantiate((enemyPrefab.gameObject), position, rotation) as GameObject;
+		    GameObject enemy2 =  Instantiate(enemyPrefab.gameObject, position, rotation) as GameObject;
 		    enemy2.transform.Rotate(180, 90, 90, Space.Self);
 	    }
         }
